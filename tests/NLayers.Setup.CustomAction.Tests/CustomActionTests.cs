@@ -14,8 +14,8 @@ namespace NLayers.Setup.CustomAction.Tests
         static readonly DirectoryInfo Output = new DirectoryInfo(AppContext.BaseDirectory);
         static readonly string Root = Output.Parent.Parent.Parent.Parent.Parent.FullName;
         static readonly string Configuration = Output.Parent.Name;
-        static readonly string Install = Path.Combine(Root, "002_NLayersSetupCustomAction", "bin", Configuration, "net48", "NLayers.Setup.CustomAction.exe");
-        static readonly string Uninstall = Path.Combine(Root, "001_NLayersSetupCustomActionUninstal", "bin", Configuration, "net48", "NLayers.Setup.CustomAction.Uninstall.exe");
+        static readonly string Install = Path.Combine(Root, "NLayers.Setup.CustomAction", "bin", Configuration, "net48", "NLayers.Setup.CustomAction.exe");
+        static readonly string Uninstall = Path.Combine(Root, "NLayers.Setup.CustomAction.Uninstall", "bin", Configuration, "net48", "NLayers.Setup.CustomAction.Uninstall.exe");
 
         readonly string temp = Directory.CreateTempSubdirectory("nlayers").FullName;
         string VisualStudio => Path.Combine(temp, "vs");
@@ -62,7 +62,7 @@ namespace NLayers.Setup.CustomAction.Tests
 
             Assert.Equal(0, exitCode);
             foreach (string file in Written)
-                Assert.Equal(File.ReadAllBytes(Path.Combine(Root, "002_NLayersSetupCustomAction", "Resources", Path.GetFileName(file))), File.ReadAllBytes(file));
+                Assert.Equal(File.ReadAllBytes(Path.Combine(Root, "NLayers.Setup.CustomAction", "Resources", Path.GetFileName(file))), File.ReadAllBytes(file));
             Assert.Contains("Project NLayers", output);
             Assert.Contains("Item BLClass", output);
             Assert.Contains("Item DAInterface", output);
