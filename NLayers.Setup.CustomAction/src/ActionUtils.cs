@@ -79,18 +79,18 @@ namespace NLayers.Setup.CustomAction
         /// </summary>
         public bool ExecuteInstallVSTemplatesCommand()
         {
-            string execDir = VisualStudioPath + @"Common7\IDE\devenv.com";
+            string devenvPath = VisualStudioPath + @"Common7\IDE\devenv.com";
 
-            if (!File.Exists(execDir))
+            if (!File.Exists(devenvPath))
             {
-                Console.WriteLine("Unable to find devenv.com" + Environment.NewLine + "Path: " + execDir);
+                Console.WriteLine("Unable to find devenv.com" + Environment.NewLine + "Path: " + devenvPath);
                 Console.WriteLine("Press any key to continue..");
                 // Pauses so the message stays readable before the console window closes.
                 Console.ReadKey(false);
                 return false;
             }
 
-            System.Diagnostics.Process process = System.Diagnostics.Process.Start(execDir, " /installvstemplates");
+            System.Diagnostics.Process process = System.Diagnostics.Process.Start(devenvPath, " /installvstemplates");
             // Blocks until template registration finishes, so the files must already be written
             // when this runs.
             process.WaitForExit();
