@@ -39,12 +39,10 @@ namespace NLayers.Setup.CustomAction
         /// </summary>
         public void CreateFolders()
         {
-            bool folderExists = Directory.Exists(ProjectTemplatesPath);
-            if (!folderExists)
+            if (!Directory.Exists(ProjectTemplatesPath))
                 Directory.CreateDirectory(ProjectTemplatesPath);
 
-            folderExists = Directory.Exists(ItemTemplatesPath);
-            if (!folderExists)
+            if (!Directory.Exists(ItemTemplatesPath))
                 Directory.CreateDirectory(ItemTemplatesPath);
         }
 
@@ -65,12 +63,10 @@ namespace NLayers.Setup.CustomAction
 
         public void DeleteFolders()
         {
-            bool folderExists = Directory.Exists(ItemTemplatesPath);
-            if (folderExists)
+            if (Directory.Exists(ItemTemplatesPath))
                 Directory.Delete(ItemTemplatesPath, true);
 
-            folderExists = Directory.Exists(ProjectTemplatesPath);
-            if (folderExists)
+            if (Directory.Exists(ProjectTemplatesPath))
                 Directory.Delete(ProjectTemplatesPath, true);
         }
 
